@@ -15,8 +15,13 @@ namespace SafeSerial {
         private FileStream escrita;
         private bool aberta;
 
+        /// <summary>
+        /// Starts the thread that raises DataReceived, apart from the one that reads the device,
+        /// so a handler blocked in ReadChar never holds up the reading.
+        /// </summary>
         public SafeSerialPort(string portName, int baudRate) {
             this.PortName = portName;
+            new Thread(this.Avisar) { IsBackground = true, Name = "Aviso serial" }.Start();
         }
 
         public string PortName { get; set; }
@@ -40,9 +45,7 @@ namespace SafeSerial {
         }
 
         /// <summary>
-        /// Opens the device file and starts two threads: one that queues what the device sends,
-        /// and one that raises DataReceived while bytes wait, so a handler blocked in ReadChar
-        /// never holds up the reading.
+        /// Opens the device file and starts a thread that queues what the device sends.
         /// </summary>
         public void Open() {
             FileStream leitura = new FileStream(this.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
@@ -53,7 +56,6 @@ namespace SafeSerial {
                 this.aberta = true;
             }
             new Thread(() => this.Ler(leitura)) { IsBackground = true, Name = "Leitura serial" }.Start();
-            new Thread(() => this.Avisar(leitura)) { IsBackground = true, Name = "Aviso serial" }.Start();
         }
 
         private void Ler(FileStream origem) {
@@ -82,14 +84,14 @@ namespace SafeSerial {
             }
         }
 
-        private void Avisar(FileStream origem) {
+        /// <summary>
+        /// Raises DataReceived while received bytes wait, also those left when the port closed.
+        /// </summary>
+        private void Avisar() {
             while (true) {
                 lock (this.fila) {
-                    while (this.fila.Count == 0 && origem == this.leitura) {
+                    while (this.fila.Count == 0) {
                         Monitor.Wait(this.fila);
-                    }
-                    if (origem != this.leitura) {
-                        return;
                     }
                 }
                 SerialDataReceivedEventHandler evento = this.DataReceived;

@@ -1,9 +1,9 @@
 #!/usr/bin/env python3
 # Stand-in for the USB 3D printer, a device these machines lack. It opens a pseudo-terminal and
 # links its path at the argument (default /tmp/printer): starting it is plugging the printer in,
-# stopping it (SIGTERM or Ctrl-C) unplugging it. Each line "N<n> <text>*<sum>" is printed with
-# whether its sum matches, and answered "ok"; M104 S<t> sets the nozzle's target, and M105 answers
-# with the nozzle's temperature, which moves toward the target by RATE degrees a second.
+# stopping it (SIGTERM or Ctrl-C) unplugging it. Each line "N<n> <text>*<sum>" is answered "ok"
+# and printed with whether its sum matches and the answer; M104 S<t> sets the nozzle's target, and
+# M105 answers with the nozzle's temperature, which moves toward the target by RATE degrees a second.
 import os, signal, sys, time, tty
 
 RATE = 50.0
@@ -32,15 +32,17 @@ def answer(line):
     total = 0
     for ch in body:
         total ^= ord(ch)
-    print(line, "sum ok" if sent == str(total) else "SUM WRONG, expected %d" % total, flush=True)
+    check = "sum ok" if sent == str(total) else "SUM WRONG, expected %d" % total
     words = body.split()
     text = words[1:] if words and words[0].startswith("N") else words
     if text and text[0] == "M104":
         temperature()
         target = next((float(w[1:]) for w in text if w.startswith("S")), target)
+    reply = "ok"
     if text and text[0] == "M105":
-        return "ok T:%.1f /%.1f B:0.0 /0.0\n" % (temperature(), target)
-    return "ok\n"
+        reply = "ok T:%.1f /%.1f B:0.0 /0.0" % (temperature(), target)
+    print(line, check, "->", reply, flush=True)
+    return reply + "\n"
 
 
 try:
@@ -50,5 +52,7 @@ try:
         while b"\n" in pending:
             line, pending = pending.split(b"\n", 1)
             os.write(master, answer(line.decode("ascii", "replace").strip()).encode())
+except KeyboardInterrupt:
+    pass
 finally:
     os.remove(path)
