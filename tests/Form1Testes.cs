@@ -261,8 +261,11 @@ namespace ClonerMake3D.Tests {
             this.Conectado();
             this.form.AbrirArquivo(this.Gcode(linhas));
             this.Responder("Arquivo Impresso em 3D", DialogResult.OK);
-            this.Clicar("BtImprimir_Click");
+            this.Mover("BtImprimir_Click");
             Assert.False(this.Campo<Button>("BtAbrirGcode").Enabled);
+            // No "ok" is read while this thread does not pump, so only the first line goes.
+            Thread.Sleep(1000);
+            Assert.Equal(new[] { "G28" }, this.Comandos(0));
             this.EsperarFimDaImpressao();
             Assert.Equal(linhas, this.Comandos(4));
             List<Match> todas = this.Linhas();
@@ -287,7 +290,8 @@ namespace ClonerMake3D.Tests {
             this.Clicar("BtImprimir_Click");
             this.Clicar("BtPausar_Click");
             Assert.True(this.Campo<Button>("BtCancelar").Enabled);
-            List<string> comandos = this.Comandos(2);
+            this.Esperar(() => this.Comandos(0).Contains(estacionar));
+            List<string> comandos = this.Comandos(0);
             int parado = comandos.IndexOf(estacionar);
             Match antes = Regex.Match(comandos[parado - 1], @"X(\S+) Y(\S+)");
             this.Clicar("BtPausar_Click");
@@ -309,6 +313,8 @@ namespace ClonerMake3D.Tests {
         [Fact]
         public void HomeEMovimentosParamNosLimitesDaMesa() {
             this.Painel();
+            // Ignored: the G28 is not acknowledged yet.
+            this.Clicar("BtXmais_Click");
             Assert.False(this.Campo<Button>("BtXmenos").Enabled || this.Campo<Button>("BtYmais").Enabled || this.Campo<Button>("BtZmenos").Enabled);
             this.Mover("BtXmais_Click");
             this.Campo<ComboBox>("CbAvanco").SelectedIndex = 4;
