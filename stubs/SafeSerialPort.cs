@@ -13,7 +13,6 @@ namespace SafeSerial {
         private readonly Queue<byte> fila = new Queue<byte>();
         private FileStream leitura;
         private FileStream escrita;
-        private bool aberta;
 
         /// <summary>
         /// Starts the thread that raises DataReceived, apart from the one that reads the device,
@@ -37,7 +36,7 @@ namespace SafeSerial {
         /// False once Close runs or the device goes away.
         /// </summary>
         public bool IsOpen {
-            get { lock (this.fila) { return this.aberta; } }
+            get { lock (this.fila) { return this.leitura != null; } }
         }
 
         public int BytesToRead {
@@ -53,7 +52,6 @@ namespace SafeSerial {
                 this.leitura = leitura;
                 this.escrita = new FileStream(this.PortName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
                 this.fila.Clear();
-                this.aberta = true;
             }
             new Thread(() => this.Ler(leitura)) { IsBackground = true, Name = "Leitura serial" }.Start();
         }
@@ -109,7 +107,6 @@ namespace SafeSerial {
                 }
                 this.leitura = null;
                 this.escrita = null;
-                this.aberta = false;
                 Monitor.PulseAll(this.fila);
             }
         }
@@ -151,7 +148,7 @@ namespace SafeSerial {
         public int ReadChar() {
             lock (this.fila) {
                 while (this.fila.Count == 0) {
-                    if (!this.aberta) {
+                    if (this.leitura == null) {
                         throw new InvalidOperationException("The port is closed.");
                     }
                     Monitor.Wait(this.fila);

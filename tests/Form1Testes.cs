@@ -131,13 +131,17 @@ namespace ClonerMake3D.Tests {
         /// <summary>
         /// Moves wait as a user would for the previous line's "ok": they do nothing before it.
         /// </summary>
-        private void Mover(string nome) {
+        private void EsperarOk() {
             this.Esperar(() => this.Campo<int>("Index") <= this.Campo<int>("Index_Rec"));
+        }
+
+        private void Mover(string nome) {
+            this.EsperarOk();
             this.Clicar(nome);
         }
 
         private void Tecla(Keys tecla) {
-            this.Esperar(() => this.Campo<int>("Index") <= this.Campo<int>("Index_Rec"));
+            this.EsperarOk();
             this.Chamar("Form1_KeyDown", this.form, new KeyEventArgs(tecla));
         }
 
