@@ -47,9 +47,14 @@ namespace SafeSerial {
         /// Opens the device file and starts a thread that queues what the device sends.
         /// </summary>
         public void Open() {
-            FileStream leitura = new FileStream(this.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            FileStream leitura;
             lock (this.fila) {
-                this.leitura = leitura;
+                // An open port stays as it is: the print's retry and the attach event may both
+                // reconnect, and a second reader would take the first one's replies.
+                if (this.leitura != null) {
+                    return;
+                }
+                this.leitura = leitura = new FileStream(this.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
                 this.escrita = new FileStream(this.PortName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
                 this.fila.Clear();
             }
