@@ -616,9 +616,8 @@ namespace ClonerMake3D {
                         MessageBox.Show("Temperatura mínima do bico atingida.\nSe o problema persistir,\ncomunique a assistência técnica.\nA impressão foi cancelada!", "Problema no Bico", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         Thread.Sleep(500);
                         this.envia_usb("M104 S0.0");
-                        this.imprimindo = false;
-                        // Pushes the line counter to the end so the loop exits.
-                        this.linha_impressa = num;
+                        // Ends the print as "Cancelar" does.
+                        this.cancelarimpressao = true;
                     }
                     this.linha_impressa++;
                 }

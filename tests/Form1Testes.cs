@@ -315,6 +315,31 @@ namespace ClonerMake3D.Tests {
         }
 
         [Fact]
+        public void BicoFrioCancelaAImpressaoEDevolveOsBotoes() {
+            this.Conectado();
+            this.form.AbrirArquivo(this.Gcode(new[] { "M104 S200" }.Concat(Enumerable.Repeat("G1 X10 Y10", 50)).ToArray()));
+            this.Responder("Problema no Bico", DialogResult.OK);
+            this.Responder("Arquivo Impresso em 3D", DialogResult.OK);
+            this.Responder("Impressão Cancelada", DialogResult.OK);
+            this.Clicar("BtImprimir_Click");
+            this.Comandos(2);
+            // Switched off and on again: the fresh printer is cold. It is held until the print's
+            // next M105 is on its way, so that the print cannot end before reading it.
+            this.Desligar();
+            this.Esperar(() => !this.Campo<bool>("MyUSBDeviceConnected"));
+            this.Ligar();
+            Process.Start("kill", "-STOP " + this.impressora.Id).WaitForExit();
+            this.Esperar(() => this.Campo<int>("Index") >= this.Campo<int>("Index_Rec") + 2);
+            Process.Start("kill", "-CONT " + this.impressora.Id).WaitForExit();
+            this.Esperar(() => this.caixas.Count == 2);
+            Assert.Equal(new[] { "Problema no Bico", "Impressão Cancelada" }, this.caixas);
+            this.Esperar(() => this.Comandos(0).Contains("M104 S0.0"));
+            this.EsperarFimDaImpressao();
+            Assert.True(this.Campo<Button>("BtAbrirGcode").Enabled && this.Campo<Button>("BtImprimir").Enabled);
+            Assert.False(this.Campo<Button>("BtPausar").Enabled);
+        }
+
+        [Fact]
         public void HomeEMovimentosParamNosLimitesDaMesa() {
             this.Painel();
             // Ignored: the G28 is not acknowledged yet.
