@@ -580,7 +580,7 @@ namespace ClonerMake3D {
                             g = g + this.ConteudoArquivoGcode[this.linha_impressa][pos];
                             pos++;
                         }
-                        while (Convert.ToSingle(this.temperatura) < Convert.ToSingle(g) - 3f) {
+                        while (this.StringToFloat(this.temperatura) < Convert.ToSingle(g) - 3f) {
                             Thread.Sleep(200);
                         }
                         // The low-temperature abort is armed only for targets above

@@ -262,8 +262,9 @@ namespace ClonerMake3D.Tests {
         [Fact]
         public void ImprimeCadaLinhaEmOrdemEsperandoOAquecimento() {
             string[] linhas = { "G28", "M104 S200", "G1 X10 Y20 Z0.3 F3000 E1.5", "G1 X50 Y50 E3.0" };
-            this.Conectado();
-            this.form.AbrirArquivo(this.Gcode(linhas));
+            // Started before the first temperature has arrived.
+            this.Ligar();
+            this.Abrir(this.Gcode(linhas));
             this.Responder("Arquivo Impresso em 3D", DialogResult.OK);
             this.Mover("BtImprimir_Click");
             Assert.False(this.Campo<Button>("BtAbrirGcode").Enabled);
