@@ -83,6 +83,11 @@ namespace ClonerMake3D {
         /// </summary>
         private int temperatura_minima = 160;
         private bool cancela_troca;
+        /// <summary>
+        /// Held while a line is numbered, written and counted, so the print, filament-change and
+        /// UI threads never send two lines with the same N number.
+        /// </summary>
+        private readonly object trava_envio = new object();
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.TabControl tabControl1;
@@ -329,24 +334,27 @@ namespace ClonerMake3D {
         private void envia_usb(string texto_envio) {
             bool flag = true;
             int pos = 0;
-            // The number and checksum are built once, so every retry resends the same line number.
-            string s = this.check_sum("N" + this.Index.ToString() + " " + texto_envio);
-            do {
-                if (PortaSerial.IsOpen) {
-                    try {
-                        PortaSerial.WriteLine(s);
-                        flag = false;
-                    } catch { }
-                } else {
-                    Thread.Sleep(500);
-                    if (USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
-                        this.MyUSBDeviceConnected = true;
-                        this.Connect();
+            lock (this.trava_envio) {
+                // The number and checksum are built once, so every retry resends the same line
+                // number.
+                string s = this.check_sum("N" + this.Index.ToString() + " " + texto_envio);
+                do {
+                    if (PortaSerial.IsOpen) {
+                        try {
+                            PortaSerial.WriteLine(s);
+                            flag = false;
+                        } catch { }
+                    } else {
+                        Thread.Sleep(500);
+                        if (USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
+                            this.MyUSBDeviceConnected = true;
+                            this.Connect();
+                        }
                     }
-                }
-            } while (flag);
-            // Index advances only after a successful write, so N numbers stay consecutive.
-            this.Index++;
+                } while (flag);
+                // Index advances only after a successful write, so N numbers stay consecutive.
+                this.Index++;
+            }
             // Reads X, Y, Z, F and E tokens, each running up to the next space. F and E are kept
             // only as text; F is reused to restore the feed rate after a pause. Axes missing from
             // the line keep their previous value.

@@ -286,6 +286,22 @@ namespace ClonerMake3D.Tests {
         }
 
         [Fact]
+        public void LinhasDeDuasThreadsSaemNumeradasUmaAUma() {
+            this.Conectado();
+            // The print or filament-change thread sends while the timer sends M105 on this one.
+            Thread outra = new Thread(() => { for (int i = 0; i < 200; i++) { this.Chamar("envia_usb", "G90"); } });
+            outra.Start();
+            for (int i = 0; i < 200; i++) {
+                this.Chamar("envia_usb", "M105");
+            }
+            outra.Join();
+            List<Match> todas = null;
+            this.Esperar(() => (todas = this.Linhas()).Count >= this.Campo<int>("Index"));
+            Assert.All(todas, m => Assert.Equal("sum ok", m.Groups[3].Value));
+            Assert.Equal(Enumerable.Range(0, this.Campo<int>("Index")).Select(i => i.ToString()), todas.Select(m => m.Groups[1].Value));
+        }
+
+        [Fact]
         public void PausaEstacionaContinuaVoltaECancelaDesligaOBico() {
             const string estacionar = "G1 X0.0 Y210.0 F9000.000";
             this.Conectado();
