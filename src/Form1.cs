@@ -713,8 +713,9 @@ namespace ClonerMake3D {
                 this.PainelControle.Enabled = true;
             }
             if ((this.mostrar_temperatura && this.temperatura_ok) && PortaSerial.IsOpen) {
-                // Sends M105 only when the previous query was answered, gated by temperatura_ok.
-                if ((this.imprimindo && (this.contador_temperatura == 40)) || (this.contador_temperatura == 10)) {
+                // Sends M105 only when the previous query was answered, gated by temperatura_ok,
+                // every 40 ticks while printing and every 10 otherwise.
+                if (this.contador_temperatura >= (this.imprimindo ? 40 : 10)) {
                     this.envia_usb("M105");
                     this.contador_temperatura = 0;
                     this.temperatura_ok = false;
