@@ -306,13 +306,16 @@ namespace ClonerMake3D {
                         if ((this.RxString[index] == 'o') && (this.RxString[index + 1] == 'k')) {
                             do {
                                 if (this.RxString[index] == 'T') {
-                                    this.temperatura = "";
+                                    // Read whole before it is kept, so the print thread never
+                                    // sees a part of it.
+                                    string lida = "";
                                     this.temperatura_ok = true;
                                     index += 2;
                                     do {
-                                        this.temperatura = this.temperatura + this.RxString[index];
+                                        lida = lida + this.RxString[index];
                                         index++;
                                     } while (this.RxString[index] != '.');
+                                    this.temperatura = lida;
                                 }
                                 index++;
                             } while (index < this.RxString.Count<char>());
