@@ -161,11 +161,10 @@ namespace ClonerMake3D {
             this.MyUSBClass.USBDeviceAttached += new USBClass.USBDeviceEventHandler(this.USBPort_USBDeviceAttached);
             this.MyUSBClass.USBDeviceRemoved += new USBClass.USBDeviceEventHandler(this.USBPort_USBDeviceRemoved);
             this.MyUSBClass.RegisterForDeviceChange(true, this.Handle);
-            // 0x1c200 is 115200 baud.
-            PortaSerial = new SafeSerialPort(this.porta, 0x1c200);
+            PortaSerial = new SafeSerialPort(this.porta, 115200);
             PortaSerial.DataReceived += new SerialDataReceivedEventHandler(this.serialPort_DataReceived);
             PortaSerial.WriteTimeout = 1000;
-            if (USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
+            if (USBClass.GetUSBDevice(MyDeviceVID, MyDevicePID, ref this.MyUSBDeviceProperties, false, null)) {
                 this.MyUSBDeviceConnected = true;
                 PortaSerial.PortName = this.porta = this.NomeSerial(this.MyUSBDeviceProperties.FriendlyName);
                 PortaSerial.Open();
@@ -236,7 +235,7 @@ namespace ClonerMake3D {
         private void USBPort_USBDeviceAttached(object sender, USBClass.USBDeviceEventArgs e) {
             // Ignores attach events while already connected or when the arriving device is not
             // ours.
-            if (!this.MyUSBDeviceConnected && USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
+            if (!this.MyUSBDeviceConnected && USBClass.GetUSBDevice(MyDeviceVID, MyDevicePID, ref this.MyUSBDeviceProperties, false, null)) {
                 this.MyUSBDeviceConnected = true;
                 this.Connect();
             }
@@ -245,7 +244,7 @@ namespace ClonerMake3D {
         private void USBPort_USBDeviceRemoved(object sender, USBClass.USBDeviceEventArgs e) {
             // Runs on any device removal, but disconnects only when our device no longer
             // enumerates.
-            if (!USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
+            if (!USBClass.GetUSBDevice(MyDeviceVID, MyDevicePID, ref this.MyUSBDeviceProperties, false, null)) {
                 this.MyUSBDeviceConnected = false;
                 this.Disconnect();
             }
@@ -349,7 +348,7 @@ namespace ClonerMake3D {
                         } catch { }
                     } else {
                         Thread.Sleep(500);
-                        if (USBClass.GetUSBDevice(0xffffu, 0x14eu, ref this.MyUSBDeviceProperties, false, null)) {
+                        if (USBClass.GetUSBDevice(MyDeviceVID, MyDevicePID, ref this.MyUSBDeviceProperties, false, null)) {
                             this.MyUSBDeviceConnected = true;
                             this.Connect();
                         }
@@ -678,13 +677,13 @@ namespace ClonerMake3D {
         private void timer1_Tick(object sender, EventArgs e) {
             if (this.tabControl1.SelectedIndex == 1) {
                 this.LbPosZ.Text = this.pos_z.ToString("N2");
-                this.LbPosZ.Location = new Point(400, 0x58 + ((int)(this.pos_z / 2.7f)));
-                this.PicMesaFrente.Location = new Point(320, 0x30 + ((int)(this.pos_z / 2.7f)));
+                this.LbPosZ.Location = new Point(400, 88 + ((int)(this.pos_z / 2.7f)));
+                this.PicMesaFrente.Location = new Point(320, 48 + ((int)(this.pos_z / 2.7f)));
                 this.LbPosXY.Text = this.pos_x.ToString("N2") + ";" + this.pos_y.ToString("N2");
-                this.LbPosXY.Location = new Point(0x52 + ((int)(this.pos_x / 3.5f)), 0x76 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicCabecote.Location = new Point(0x58 + ((int)(this.pos_x / 2.857f)), 0x58 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicCarro.Location = new Point(0x58, 0x44 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicEixo.Location = new Point(0x58, 0x6c + ((int)((210f - this.pos_y) / 3.5f)));
+                this.LbPosXY.Location = new Point(82 + ((int)(this.pos_x / 3.5f)), 118 + ((int)((210f - this.pos_y) / 3.5f)));
+                this.PicCabecote.Location = new Point(88 + ((int)(this.pos_x / 2.857f)), 88 + ((int)((210f - this.pos_y) / 3.5f)));
+                this.PicCarro.Location = new Point(88, 68 + ((int)((210f - this.pos_y) / 3.5f)));
+                this.PicEixo.Location = new Point(88, 108 + ((int)((210f - this.pos_y) / 3.5f)));
             }
             if (this.imprimindo) {
                 this.PreventSleepmode();
@@ -740,7 +739,7 @@ namespace ClonerMake3D {
             } else if (num3 < 180) {
                 this.ProgressTemperatura.ForeColor = Color.SandyBrown;
             } else {
-                this.ProgressTemperatura.ForeColor = Color.FromArgb(0xbd, 9, 0x26);
+                this.ProgressTemperatura.ForeColor = Color.FromArgb(189, 9, 38);
             }
             this.BtHome.Enabled = PortaSerial.IsOpen;
         }
@@ -982,10 +981,10 @@ namespace ClonerMake3D {
         }
 
         /// <summary>
-        /// Needs a reading of at least 180 (0xb4) degrees, then feeds 20 mm at F50.
+        /// Needs a reading of at least 180 degrees, then feeds 20 mm at F50.
         /// </summary>
         private void BtExtrudar_Click(object sender, EventArgs e) {
-            if (this.StringToInt(this.temperatura) < 0xb4) {
+            if (this.StringToInt(this.temperatura) < 180) {
                 MessageBox.Show("Para Extrudar o filamento\nvocê precisa primeiro\naquecer o cabeçote\nao pelo menos 180°C", "Temperatura muito baixa", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             } else if (this.Index <= this.Index_Rec) {
                 this.envia_usb("G90");
@@ -998,7 +997,7 @@ namespace ClonerMake3D {
         /// Needs at least 180 degrees, then pulls 37 mm back at F200.
         /// </summary>
         private void BtRecolher_Click(object sender, EventArgs e) {
-            if (this.StringToInt(this.temperatura) < 0xb4) {
+            if (this.StringToInt(this.temperatura) < 180) {
                 MessageBox.Show("Para Recolher o filamento\nvocê precisa primeiro\naquecer o cabeçote\nao pelo menos 180°C", "Temperatura muito baixa", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             } else if ((this.Index <= this.Index_Rec) && (this.Index <= this.Index_Rec)) {
                 this.envia_usb("G90");
@@ -1017,19 +1016,19 @@ namespace ClonerMake3D {
                     return;
 
                 case 1:
-                    this.vel_z = 0x4b0;
+                    this.vel_z = 1200;
                     return;
 
                 case 2:
-                    this.vel_z = 0x960;
+                    this.vel_z = 2400;
                     return;
 
                 case 3:
-                    this.vel_z = 0xbb8;
+                    this.vel_z = 3000;
                     return;
 
                 case 4:
-                    this.vel_z = 0xe10;
+                    this.vel_z = 3600;
                     return;
             }
         }
@@ -1044,23 +1043,23 @@ namespace ClonerMake3D {
                     return;
 
                 case 1:
-                    this.vel_xy = 0x4b0;
+                    this.vel_xy = 1200;
                     return;
 
                 case 2:
-                    this.vel_xy = 0xbb8;
+                    this.vel_xy = 3000;
                     return;
 
                 case 3:
-                    this.vel_xy = 0x1770;
+                    this.vel_xy = 6000;
                     return;
 
                 case 4:
-                    this.vel_xy = 0x1c20;
+                    this.vel_xy = 7200;
                     return;
 
                 case 5:
-                    this.vel_xy = 0x2328;
+                    this.vel_xy = 9000;
                     return;
             }
         }
@@ -1084,7 +1083,7 @@ namespace ClonerMake3D {
                     this.cancela_troca = true;
                 }
             } while ((StringToInt(this.temperatura) < 200) && !this.cancela_troca);
-            Thread.Sleep(0x3e8);
+            Thread.Sleep(1000);
             if (!this.cancela_troca) {
                 this.envia_usb("G28 E0");
                 this.envia_usb("G1 E20.0 F50.0");
@@ -1114,7 +1113,7 @@ namespace ClonerMake3D {
         private void PreventSleepmode() {
             try {
                 if ((Environment.OSVersion.Platform == PlatformID.Win32NT) || (Environment.OSVersion.Platform == PlatformID.Win32Windows)) {
-                    NativeMethods.SetThreadExecutionState(1);
+                    NativeMethods.SetThreadExecutionState(NativeMethods.ES_SYSTEM_REQUIRED);
                 }
             } catch {
             }
