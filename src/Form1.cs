@@ -43,8 +43,8 @@ namespace ClonerMake3D {
         private float pos_y = 210f;
         private float pos_z;
         private float valor_avanco;
-        private Int32 vel_xy;
-        private Int32 vel_z;
+        private int vel_xy;
+        private int vel_z;
         /// <summary>
         /// Whole degrees as text, from the last reply that carried a temperature; "" until then.
         /// </summary>
@@ -182,7 +182,7 @@ namespace ClonerMake3D {
             this.CbAvanco.SelectedIndex = 3;
             this.valor_avanco = 20f;
             // KeyPreview lets F1..F4 reach Form1_KeyDown even when a child control has focus.
-            base.KeyPreview = true;
+            this.KeyPreview = true;
             // A file path given on the command line is opened at start-up.
             if ((parametros.Length > 0) && ((parametros[0] != "") && File.Exists(parametros[0]))) {
                 this.AbrirArquivo(parametros[0]);
@@ -294,13 +294,11 @@ namespace ClonerMake3D {
                     this.RxString = "";
                     char ch;
                     do {
-                        string rxString = this.RxString;
-                        ushort ch2 = (ushort)PortaSerial.ReadChar();
-                        this.RxString = rxString + ((char)ch2);
-                        ch = (char)ch2;
+                        ch = (char)PortaSerial.ReadChar();
+                        this.RxString = this.RxString + ch;
                     } while (ch != '\n');
                     // A bare "\n" is skipped.
-                    if (this.RxString.Count<char>() > 1) {
+                    if (this.RxString.Length > 1) {
                         int index = 0;
                         if ((this.RxString[index] == 'o') && (this.RxString[index + 1] == 'k')) {
                             do {
@@ -317,7 +315,7 @@ namespace ClonerMake3D {
                                     this.temperatura = lida;
                                 }
                                 index++;
-                            } while (index < this.RxString.Count<char>());
+                            } while (index < this.RxString.Length);
                             // Only "ok" lines count. Other replies never release the next line.
                             this.Index_Rec++;
                         }
@@ -360,65 +358,65 @@ namespace ClonerMake3D {
             // Reads X, Y, Z, F and E tokens, each running up to the next space. F and E are kept
             // only as text; F is reused to restore the feed rate after a pause. Axes missing from
             // the line keep their previous value.
-            if ((texto_envio.Count<char>() > 2) && texto_envio.StartsWith("G1")) {
+            if ((texto_envio.Length > 2) && texto_envio.StartsWith("G1")) {
                 do {
                     if (texto_envio[pos] == 'X') {
                         this.pos_x_str = "";
                         pos++;
-                        for (; (pos < texto_envio.Count<char>()) && (texto_envio[pos] != ' '); pos++) {
+                        for (; (pos < texto_envio.Length) && (texto_envio[pos] != ' '); pos++) {
                             this.pos_x_str = this.pos_x_str + texto_envio[pos];
                         }
                         this.pos_x = this.StringToFloat(this.pos_x_str);
                     }
-                    if ((pos < texto_envio.Count<char>()) && (texto_envio[pos] == 'Y')) {
+                    if ((pos < texto_envio.Length) && (texto_envio[pos] == 'Y')) {
                         this.pos_y_str = "";
                         pos++;
-                        for (; (pos < texto_envio.Count<char>()) && (texto_envio[pos] != ' '); pos++) {
+                        for (; (pos < texto_envio.Length) && (texto_envio[pos] != ' '); pos++) {
                             this.pos_y_str = this.pos_y_str + texto_envio[pos];
                         }
                         this.pos_y = this.StringToFloat(this.pos_y_str);
                     }
-                    if ((pos < texto_envio.Count<char>()) && (texto_envio[pos] == 'Z')) {
+                    if ((pos < texto_envio.Length) && (texto_envio[pos] == 'Z')) {
                         this.pos_z_str = "";
                         pos++;
-                        for (; (pos < texto_envio.Count<char>()) && (texto_envio[pos] != ' '); pos++) {
+                        for (; (pos < texto_envio.Length) && (texto_envio[pos] != ' '); pos++) {
                             this.pos_z_str = this.pos_z_str + texto_envio[pos];
                         }
                         this.pos_z = this.StringToFloat(this.pos_z_str);
                     }
-                    if ((pos < texto_envio.Count<char>()) && (texto_envio[pos] == 'F')) {
+                    if ((pos < texto_envio.Length) && (texto_envio[pos] == 'F')) {
                         this.avanco_impressao = "";
                         pos++;
-                        for (; (pos < texto_envio.Count<char>()) && (texto_envio[pos] != ' '); pos++) {
+                        for (; (pos < texto_envio.Length) && (texto_envio[pos] != ' '); pos++) {
                             this.avanco_impressao = this.avanco_impressao + texto_envio[pos];
                         }
                     }
-                    if ((pos < texto_envio.Count<char>()) && (texto_envio[pos] == 'E')) {
+                    if ((pos < texto_envio.Length) && (texto_envio[pos] == 'E')) {
                         this.material_extrudado = "";
                         pos++;
-                        for (; (pos < texto_envio.Count<char>()) && (texto_envio[pos] != ' '); pos++) {
+                        for (; (pos < texto_envio.Length) && (texto_envio[pos] != ' '); pos++) {
                             this.material_extrudado = this.material_extrudado + texto_envio[pos];
                         }
                     }
                     pos++;
-                } while (pos < texto_envio.Count<char>());
+                } while (pos < texto_envio.Length);
             } 
             else if (texto_envio.StartsWith("G28")) {
-                if (texto_envio.Contains<char>('X')) {
+                if (texto_envio.Contains('X')) {
                     this.pos_x = 0f;
                     this.pos_x_str = "0.0";
                 }
-                if (texto_envio.Contains<char>('Y')) {
+                if (texto_envio.Contains('Y')) {
                     this.pos_y = 210f;
                     this.pos_y_str = "210.0";
                 }
-                if (texto_envio.Contains<char>('Z')) {
+                if (texto_envio.Contains('Z')) {
                     this.pos_z = 0f;
                     this.pos_z_str = "0.0";
                 }
                 // A bare "G28" resets all three axes. A line that names only E, such as "G28 E0",
                 // leaves the tracked position unchanged.
-                if (!texto_envio.Contains<char>('X') && ((!texto_envio.Contains<char>('Y') && !texto_envio.Contains<char>('Z')) && !texto_envio.Contains<char>('E'))) {
+                if (!texto_envio.Contains('X') && !texto_envio.Contains('Y') && !texto_envio.Contains('Z') && !texto_envio.Contains('E')) {
                     this.pos_x = 0f;
                     this.pos_x_str = "0.0";
                     this.pos_y = 210f;
@@ -539,9 +537,9 @@ namespace ClonerMake3D {
             num3 = num4 * 0.0024052819f;
             float num12 = num3 * 1.2f;
             float num13 = num12 * (150f / 1000f);
-            this.LabelFilamento.Text = string.Concat(new object[] { "Filamento: ", num4, "mm - ", num3, " cm3 - ", num12.ToString("N6"), " g - Custo aproximado da peça : R$ ", num13.ToString("N2") });
+            this.LabelFilamento.Text = "Filamento: " + num4 + "mm - " + num3 + " cm3 - " + num12.ToString("N6") + " g - Custo aproximado da peça : R$ " + num13.ToString("N2");
             // The line total shown is the array length plus one.
-            this.LabelImpressao.Text = "Imprimindo linha 0 de " + ((this.comprimento + 1)).ToString() + " - 0%";
+            this.LabelImpressao.Text = "Imprimindo linha 0 de " + (this.comprimento + 1).ToString() + " - 0%";
             return true;
         }
 
@@ -550,7 +548,7 @@ namespace ClonerMake3D {
         /// the form stays live, and the timer shows the progress.
         /// </summary>
         private void BtImprimir_Click(object sender, EventArgs e) {
-            if (!(this.imprimindo || !PortaSerial.IsOpen)) {
+            if (!this.imprimindo && PortaSerial.IsOpen) {
                 this.BtAbrirGcode.Enabled = false;
                 this.BtImprimir.Enabled = false;
                 this.BtPausar.Enabled = true;
@@ -636,7 +634,7 @@ namespace ClonerMake3D {
             string msg = "";
             // Example: 3723 s shows as "1h 2m 3s.".
             if ((now - this.inicio_impressao).Hours > 0) {
-                msg = ((now - this.inicio_impressao)).Hours + "h ";
+                msg = (now - this.inicio_impressao).Hours + "h ";
             }
             msg = msg + (now - this.inicio_impressao).Minutes + "m " + (now - this.inicio_impressao).Seconds + "s.";
             SystemSounds.Beep.Play();
@@ -677,13 +675,13 @@ namespace ClonerMake3D {
         private void timer1_Tick(object sender, EventArgs e) {
             if (this.tabControl1.SelectedIndex == 1) {
                 this.LbPosZ.Text = this.pos_z.ToString("N2");
-                this.LbPosZ.Location = new Point(400, 88 + ((int)(this.pos_z / 2.7f)));
-                this.PicMesaFrente.Location = new Point(320, 48 + ((int)(this.pos_z / 2.7f)));
+                this.LbPosZ.Location = new Point(400, 88 + (int)(this.pos_z / 2.7f));
+                this.PicMesaFrente.Location = new Point(320, 48 + (int)(this.pos_z / 2.7f));
                 this.LbPosXY.Text = this.pos_x.ToString("N2") + ";" + this.pos_y.ToString("N2");
-                this.LbPosXY.Location = new Point(82 + ((int)(this.pos_x / 3.5f)), 118 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicCabecote.Location = new Point(88 + ((int)(this.pos_x / 2.857f)), 88 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicCarro.Location = new Point(88, 68 + ((int)((210f - this.pos_y) / 3.5f)));
-                this.PicEixo.Location = new Point(88, 108 + ((int)((210f - this.pos_y) / 3.5f)));
+                this.LbPosXY.Location = new Point(82 + (int)(this.pos_x / 3.5f), 118 + (int)((210f - this.pos_y) / 3.5f));
+                this.PicCabecote.Location = new Point(88 + (int)(this.pos_x / 2.857f), 88 + (int)((210f - this.pos_y) / 3.5f));
+                this.PicCarro.Location = new Point(88, 68 + (int)((210f - this.pos_y) / 3.5f));
+                this.PicEixo.Location = new Point(88, 108 + (int)((210f - this.pos_y) / 3.5f));
             }
             if (this.imprimindo) {
                 this.PreventSleepmode();
@@ -703,11 +701,11 @@ namespace ClonerMake3D {
                         this.linha_impressa = this.comprimento;
                     }
                 }
-                Int32 num2 = (this.linha_impressa * 100) / this.comprimento;
+                int num2 = (this.linha_impressa * 100) / this.comprimento;
                 this.LabelImpressao.Text = "Imprimindo linha " + (this.linha_impressa + 1).ToString() + " de " + (this.comprimento + 1).ToString() + " - " + num2.ToString() + "%";
                 this.ProgressImpressao.Value = num2;
                 if (this.aguardando_aquecimento) {
-                    LabelImpressao.Text += " - Aquecendo Cabeçote";
+                    this.LabelImpressao.Text += " - Aquecendo Cabeçote";
                 }
                 this.ColoredTextBoxGcode.Navigate(this.linha_impressa);
                 this.PainelControle.Enabled = false;
@@ -730,7 +728,7 @@ namespace ClonerMake3D {
             } else {
                 this.PictureConect.Image = Properties.Resources.usb_disconect;
             }
-            Int32 num3 = this.StringToInt(this.temperatura);
+            int num3 = this.StringToInt(this.temperatura);
             // The bar's maximum is 300; the value is whole degrees.
             this.ProgressTemperatura.Value = num3;
             this.LabelTemperatura.Text = this.temperatura + "°C";
@@ -750,8 +748,8 @@ namespace ClonerMake3D {
         /// </summary>
         private int StringToInt(string aconverter) {
             string newString = "";
-            for (int count = 0; count < aconverter.Count<char>(); count++) {
-                if ((aconverter[count] < ':') && (aconverter[count] > '/')) {
+            for (int count = 0; count < aconverter.Length; count++) {
+                if ((aconverter[count] >= '0') && (aconverter[count] <= '9')) {
                     newString = newString + aconverter[count];
                 } else if (aconverter[count] == '-') {
                     newString = newString + '-';
@@ -772,8 +770,8 @@ namespace ClonerMake3D {
         private float StringToFloat(string aconverter) {
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             string newString = "";
-            for (int count = 0; count < aconverter.Count<char>(); count++) {
-                if ((aconverter[count] < ':') && (aconverter[count] > '/')) {
+            for (int count = 0; count < aconverter.Length; count++) {
+                if ((aconverter[count] >= '0') && (aconverter[count] <= '9')) {
                     newString = newString + aconverter[count];
                 } else if ((aconverter[count] == '.') || (aconverter[count] == ',')) {
                     newString = newString + '.';
@@ -999,7 +997,7 @@ namespace ClonerMake3D {
         private void BtRecolher_Click(object sender, EventArgs e) {
             if (this.StringToInt(this.temperatura) < 180) {
                 MessageBox.Show("Para Recolher o filamento\nvocê precisa primeiro\naquecer o cabeçote\nao pelo menos 180°C", "Temperatura muito baixa", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-            } else if ((this.Index <= this.Index_Rec) && (this.Index <= this.Index_Rec)) {
+            } else if (this.Index <= this.Index_Rec) {
                 this.envia_usb("G90");
                 this.envia_usb("G28 E0");
                 this.envia_usb("G1 E-37.0 F200.0");
