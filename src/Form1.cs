@@ -219,17 +219,17 @@ namespace ClonerMake3D {
         /// 4 and ')' at 9, so Substring(5, 4) gives "COM5". A name without parentheses gives "".
         /// </summary>
         private string NomeSerial(string NomeAmigavel) {
-            int num = 0;
-            int num2 = 0;
+            int inicio = 0;
+            int tamanho = 0;
             for(int j= 0; j < NomeAmigavel.Length; j++) {
                 if(NomeAmigavel[j] == '(') {
-                    num = j + 1;
+                    inicio = j + 1;
                 }
                 if(NomeAmigavel[j] == ')') {
-                    num2 = j - num;
+                    tamanho = j - inicio;
                 }
             }
-            return NomeAmigavel.Substring(num, num2);
+            return NomeAmigavel.Substring(inicio, tamanho);
         }
 
         private void USBPort_USBDeviceAttached(object sender, USBClass.USBDeviceEventArgs e) {
@@ -332,17 +332,17 @@ namespace ClonerMake3D {
         /// sending, it updates the tracked X/Y/Z that the jog panel and the pause move use.
         /// </summary>
         private void envia_usb(string texto_envio) {
-            bool flag = true;
+            bool pendente = true;
             int pos = 0;
             lock (this.trava_envio) {
                 // The number and checksum are built once, so every retry resends the same line
                 // number.
-                string s = this.check_sum("N" + this.Index.ToString() + " " + texto_envio);
+                string linha = this.check_sum("N" + this.Index.ToString() + " " + texto_envio);
                 do {
                     if (PortaSerial.IsOpen) {
                         try {
-                            PortaSerial.WriteLine(s);
-                            flag = false;
+                            PortaSerial.WriteLine(linha);
+                            pendente = false;
                         } catch { }
                     } else {
                         Thread.Sleep(500);
@@ -351,7 +351,7 @@ namespace ClonerMake3D {
                             this.Connect();
                         }
                     }
-                } while (flag);
+                } while (pendente);
                 // Index advances only after a successful write, so N numbers stay consecutive.
                 this.Index++;
             }
@@ -433,13 +433,13 @@ namespace ClonerMake3D {
         /// 0x4E^0x31^0x20^0x47^0x32^0x38 = 18, so the result is "N1 G28*18".
         /// </summary>
         private string check_sum(string mensagem) {
-            int num = 0;
+            int soma = 0;
             mensagem = mensagem + "*";
             for (int i = 0; mensagem[i] != '*'; i++) {
-                num ^= mensagem[i];
+                soma ^= mensagem[i];
             }
-            num &= 0xff;
-            return (mensagem + num);
+            soma &= 0xff;
+            return (mensagem + soma);
         }
         #endregion
 
@@ -452,92 +452,92 @@ namespace ClonerMake3D {
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             this.comprimento = this.ConteudoArquivoGcode.Length;
             int index = 0;
-            float num3 = 0f;
-            float num4 = 0f;
+            float extrusao = 0f;
+            float filamento = 0f;
             string texto = "";
             while (index < this.comprimento) {
                 texto = this.ConteudoArquivoGcode[index];
-                float num6 = 0f;
-                float g = 0f;
-                float num8 = 0f;
+                float z = 0f;
+                float y = 0f;
+                float x = 0f;
                 if(texto.StartsWith("G1")) {
-                    int num10 = 0;
+                    int pos = 0;
                     do {
                         string s;
-                        if(texto[num10] == 'X') {
+                        if(texto[pos] == 'X') {
                             s = "";
-                            num10++;
-                            while((num10 < texto.Length) && (texto[num10] != ' ')) {
-                                s = s + texto[num10];
-                                num10++;
+                            pos++;
+                            while((pos < texto.Length) && (texto[pos] != ' ')) {
+                                s = s + texto[pos];
+                                pos++;
                             }
-                            num8 = this.StringToFloat(s);
+                            x = this.StringToFloat(s);
                         }
-                        if(num10 < texto.Length && (texto[num10] == 'Y')) {
+                        if(pos < texto.Length && (texto[pos] == 'Y')) {
                             s = "";
-                            num10++;
-                            while((num10 < texto.Length) && (texto[num10] != ' ')) {
-                                s = s + texto[num10];
-                                num10++;
+                            pos++;
+                            while((pos < texto.Length) && (texto[pos] != ' ')) {
+                                s = s + texto[pos];
+                                pos++;
                             }
-                            g = this.StringToFloat(s);
+                            y = this.StringToFloat(s);
                         }
-                        if(num10 < texto.Length && (texto[num10] == 'Z')) {
+                        if(pos < texto.Length && (texto[pos] == 'Z')) {
                             s = "";
-                            num10++;
-                            while((num10 < texto.Length) && (texto[num10] != ' ')) {
-                                s = s + texto[num10];
-                                num10++;
+                            pos++;
+                            while((pos < texto.Length) && (texto[pos] != ' ')) {
+                                s = s + texto[pos];
+                                pos++;
                             }
-                            num6 = this.StringToFloat(s);
+                            z = this.StringToFloat(s);
                         }
-                        if(num10 < texto.Length && (texto[num10] == 'E')) {
+                        if(pos < texto.Length && (texto[pos] == 'E')) {
                             s = "";
-                            num10++;
-                            while((num10 < texto.Length) && (texto[num10] != ' ')) {
-                                s = s + texto[num10];
-                                num10++;
+                            pos++;
+                            while((pos < texto.Length) && (texto[pos] != ' ')) {
+                                s = s + texto[pos];
+                                pos++;
                             }
-                            num3 = this.StringToFloat(s);
+                            extrusao = this.StringToFloat(s);
                         }
-                        num10++;
-                    } while(num10 < texto.Length);
+                        pos++;
+                    } while(pos < texto.Length);
                 }
                 // E is absolute and "G92 E0" resets it, so the last E before each reset is added
                 // to the total.
                 if(texto.StartsWith("G92 E0")) {
-                    num4 += num3;
+                    filamento += extrusao;
                 }
-                string str3 = "";
-                int num11 = index + 1;
-                if(num6 < 0.0) {
-                    str3 = "Coordenada Z negativa na linha " + num11.ToString() + "/" + this.comprimento.ToString() + ".\nRisco de dano a mesa da impressora.";
-                }else if(num8 < 0.0) {
-                    str3 = "Coordenada X negativa na linha " + num11.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
-                }else if(num8 > 320.0) {
-                    str3 = "Coordenada X maior que 320mm na linha " + num11.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
-                }else if(g < 0.0) {
-                    str3 = "Coordenada Y negativa na linha " + num11.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
-                }else if(g > 210.0) {
-                    str3 = "Coordenada Y maior que 210mm na linha " + num11.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
+                string erro = "";
+                int numero_linha = index + 1;
+                if(z < 0.0) {
+                    erro = "Coordenada Z negativa na linha " + numero_linha.ToString() + "/" + this.comprimento.ToString() + ".\nRisco de dano a mesa da impressora.";
+                }else if(x < 0.0) {
+                    erro = "Coordenada X negativa na linha " + numero_linha.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
+                }else if(x > 320.0) {
+                    erro = "Coordenada X maior que 320mm na linha " + numero_linha.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
+                }else if(y < 0.0) {
+                    erro = "Coordenada Y negativa na linha " + numero_linha.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
+                }else if(y > 210.0) {
+                    erro = "Coordenada Y maior que 210mm na linha " + numero_linha.ToString() + "/" + this.comprimento.ToString() + ",\nTentativa de impressão fora da área da mesa da impressora.";
                 }
-                if(str3 != "") {
+                if(erro != "") {
                     this.ColoredTextBoxGcode.Navigate(index);
-                    str3 = str3 + "\nObjeto mal posicionado na mesa ou profile com problema.";
-                    MessageBox.Show(str3, "Gcode com Problema", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    erro = erro + "\nObjeto mal posicionado na mesa ou profile com problema.";
+                    MessageBox.Show(erro, "Gcode com Problema", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
                 index++;
             }
             // With no reset in the file, the last E scaled by 0.80976 is used instead.
-            if(num4 == 0f) {
-                num4 = num3 * 0.80976f;
+            if(filamento == 0f) {
+                filamento = extrusao * 0.80976f;
             }
             // Example: 1000 mm gives 2.4053 cm3, then 2.886 g, then R$ 0.43 at 0.15 per gram.
-            num3 = num4 * 0.0024052819f;
-            float num12 = num3 * 1.2f;
-            float num13 = num12 * (150f / 1000f);
-            this.LabelFilamento.Text = "Filamento: " + num4 + "mm - " + num3 + " cm3 - " + num12.ToString("N6") + " g - Custo aproximado da peça : R$ " + num13.ToString("N2");
+            float volume = filamento * 0.0024052819f;
+            float peso = volume * 1.2f;
+            float custo = peso * (150f / 1000f);
+            this.LabelFilamento.Text = "Filamento: " + filamento + "mm - " + volume + " cm3 - " + peso.ToString("N6") + " g - Custo aproximado da peça : R$ " + custo.ToString("N2");
             // The line total shown is the array length plus one.
             this.LabelImpressao.Text = "Imprimindo linha 0 de " + (this.comprimento + 1).ToString() + " - 0%";
             return true;
@@ -568,8 +568,8 @@ namespace ClonerMake3D {
         /// </summary>
         public void Imprimir() {
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
-            int num = this.ConteudoArquivoGcode.Length;
-            bool flag = false;
+            int total_linhas = this.ConteudoArquivoGcode.Length;
+            bool verificar_temperatura = false;
             this.linha_impressa = 0;
             do {
                 if (this.Index <= this.Index_Rec) {
@@ -579,30 +579,30 @@ namespace ClonerMake3D {
                     if (this.ConteudoArquivoGcode[this.linha_impressa].StartsWith("M104")) {
                         this.aguardando_aquecimento = true;
                         int pos = 4;
-                        string g = "";
+                        string alvo = "";
                         while (pos < this.ConteudoArquivoGcode[this.linha_impressa].Length && this.ConteudoArquivoGcode[this.linha_impressa][pos] != 'S') {
                             pos++;
                         }
                         pos++;
                         while (pos < this.ConteudoArquivoGcode[this.linha_impressa].Length && this.ConteudoArquivoGcode[this.linha_impressa][pos] != ' ') {
-                            g = g + this.ConteudoArquivoGcode[this.linha_impressa][pos];
+                            alvo = alvo + this.ConteudoArquivoGcode[this.linha_impressa][pos];
                             pos++;
                         }
-                        while (this.StringToFloat(this.temperatura) < Convert.ToSingle(g) - 3f) {
+                        while (this.StringToFloat(this.temperatura) < Convert.ToSingle(alvo) - 3f) {
                             Thread.Sleep(200);
                         }
                         // The low-temperature abort is armed only for targets above
                         // temperatura_minima, so a closing "M104 S0" does not trigger it.
-                        flag = (Convert.ToSingle(g) > this.temperatura_minima);
+                        verificar_temperatura = (Convert.ToSingle(alvo) > this.temperatura_minima);
                         this.aguardando_aquecimento = false;
                     }
                     // The X/Y and feed text is copied before parking, because the park G1
                     // overwrites the tracked values.
                     if (this.pausarimpressao) {
                         Thread.Sleep(1000);
-                        string avanco_nova = this.pos_x_str;
-                        string str2 = this.pos_y_str;
-                        string str3 = this.avanco_impressao;
+                        string x_salvo = this.pos_x_str;
+                        string y_salvo = this.pos_y_str;
+                        string avanco_salvo = this.avanco_impressao;
                         this.envia_usb("G1 X0.0 Y210.0 F9000.000");
                         // A cancel during the pause ends the wait. The loop also waits until the
                         // park move is acknowledged.
@@ -610,17 +610,17 @@ namespace ClonerMake3D {
                             if(cancelarimpressao) pausarimpressao = false;
                             Thread.Sleep(500);
                         } while (this.pausarimpressao || this.Index_Rec < this.Index);
-                        if ((this.linha_impressa < num) && !this.cancelarimpressao) {
+                        if ((this.linha_impressa < total_linhas) && !this.cancelarimpressao) {
                             // Returns to the saved X/Y at F9000, then restores the feed rate from
                             // the last G1 that carried F.
-                            this.envia_usb("G1 X" + avanco_nova + " Y" + str2 + " F9000.000");
+                            this.envia_usb("G1 X" + x_salvo + " Y" + y_salvo + " F9000.000");
                             do {
                                 Thread.Sleep(500);
                             } while (this.Index_Rec < this.Index);
-                            this.envia_usb("G1 F" + str3);
+                            this.envia_usb("G1 F" + avanco_salvo);
                         }
                     }
-                    if (flag && (Convert.ToSingle(this.temperatura) < this.temperatura_minima)) {
+                    if (verificar_temperatura && (Convert.ToSingle(this.temperatura) < this.temperatura_minima)) {
                         MessageBox.Show("Temperatura mínima do bico atingida.\nSe o problema persistir,\ncomunique a assistência técnica.\nA impressão foi cancelada!", "Problema no Bico", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         Thread.Sleep(500);
                         this.envia_usb("M104 S0.0");
@@ -629,7 +629,7 @@ namespace ClonerMake3D {
                     }
                     this.linha_impressa++;
                 }
-            } while ((this.linha_impressa < num) && !this.cancelarimpressao);
+            } while ((this.linha_impressa < total_linhas) && !this.cancelarimpressao);
             DateTime now = DateTime.Now;
             string msg = "";
             // Example: 3723 s shows as "1h 2m 3s.".
@@ -701,9 +701,9 @@ namespace ClonerMake3D {
                         this.linha_impressa = this.comprimento;
                     }
                 }
-                int num2 = (this.linha_impressa * 100) / this.comprimento;
-                this.LabelImpressao.Text = "Imprimindo linha " + (this.linha_impressa + 1).ToString() + " de " + (this.comprimento + 1).ToString() + " - " + num2.ToString() + "%";
-                this.ProgressImpressao.Value = num2;
+                int porcentagem = (this.linha_impressa * 100) / this.comprimento;
+                this.LabelImpressao.Text = "Imprimindo linha " + (this.linha_impressa + 1).ToString() + " de " + (this.comprimento + 1).ToString() + " - " + porcentagem.ToString() + "%";
+                this.ProgressImpressao.Value = porcentagem;
                 if (this.aguardando_aquecimento) {
                     this.LabelImpressao.Text += " - Aquecendo Cabeçote";
                 }
@@ -728,13 +728,13 @@ namespace ClonerMake3D {
             } else {
                 this.PictureConect.Image = Properties.Resources.usb_disconect;
             }
-            int num3 = this.StringToInt(this.temperatura);
+            int graus = this.StringToInt(this.temperatura);
             // The bar's maximum is 300; the value is whole degrees.
-            this.ProgressTemperatura.Value = num3;
+            this.ProgressTemperatura.Value = graus;
             this.LabelTemperatura.Text = this.temperatura + "°C";
-            if (num3 < 80) {
+            if (graus < 80) {
                 this.ProgressTemperatura.ForeColor = Color.CornflowerBlue;
-            } else if (num3 < 180) {
+            } else if (graus < 180) {
                 this.ProgressTemperatura.ForeColor = Color.SandyBrown;
             } else {
                 this.ProgressTemperatura.ForeColor = Color.FromArgb(189, 9, 38);
@@ -1069,7 +1069,7 @@ namespace ClonerMake3D {
         /// a previous target.
         /// </summary>
         private void BtTroca_Click(object sender, EventArgs e) {
-            string s = this.temperatura;
+            string temperatura_anterior = this.temperatura;
             this.cancela_troca = false;
             this.envia_usb("M104 S200.0");
             Thread thread = new Thread(new ThreadStart(this.TrocaFilamento)) {
@@ -1086,7 +1086,7 @@ namespace ClonerMake3D {
                 this.envia_usb("G28 E0");
                 this.envia_usb("G1 E20.0 F50.0");
             }
-            this.envia_usb("M104 S" + s + ".0");
+            this.envia_usb("M104 S" + temperatura_anterior + ".0");
         }
 
         /// <summary>
