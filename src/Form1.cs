@@ -132,7 +132,7 @@ namespace ClonerMake3D {
         private System.Windows.Forms.Button BtHome;
         private System.Windows.Forms.Label LbPosZ;
         private System.Windows.Forms.Label LbPosXY;
-        private System.Windows.Forms.Label BtVelocidade;
+        private System.Windows.Forms.Label LbVelocidade;
         private System.Windows.Forms.Label LbPasso;
         private System.Windows.Forms.ComboBox CbAvanco;
         private System.Windows.Forms.ComboBox CbVelocXY;
@@ -1149,7 +1149,7 @@ namespace ClonerMake3D {
             this.CbVelocZ = new System.Windows.Forms.ComboBox();
             this.label7 = new System.Windows.Forms.Label();
             this.CbVelocXY = new System.Windows.Forms.ComboBox();
-            this.BtVelocidade = new System.Windows.Forms.Label();
+            this.LbVelocidade = new System.Windows.Forms.Label();
             this.LbPasso = new System.Windows.Forms.Label();
             this.LbPosZ = new System.Windows.Forms.Label();
             this.LbPosXY = new System.Windows.Forms.Label();
@@ -1347,7 +1347,7 @@ namespace ClonerMake3D {
             this.PainelControle.Controls.Add(this.CbVelocZ);
             this.PainelControle.Controls.Add(this.label7);
             this.PainelControle.Controls.Add(this.CbVelocXY);
-            this.PainelControle.Controls.Add(this.BtVelocidade);
+            this.PainelControle.Controls.Add(this.LbVelocidade);
             this.PainelControle.Controls.Add(this.LbPasso);
             this.PainelControle.Controls.Add(this.LbPosZ);
             this.PainelControle.Controls.Add(this.LbPosXY);
@@ -1509,14 +1509,14 @@ namespace ClonerMake3D {
             this.CbVelocXY.Tag = "";
             this.CbVelocXY.SelectedIndexChanged += new System.EventHandler(this.CbVelocXY_SelectedIndexChanged);
             // 
-            // BtVelocidade
+            // LbVelocidade
             // 
-            this.BtVelocidade.AutoSize = true;
-            this.BtVelocidade.Location = new System.Drawing.Point(18, 239);
-            this.BtVelocidade.Name = "BtVelocidade";
-            this.BtVelocidade.Size = new System.Drawing.Size(92, 13);
-            this.BtVelocidade.TabIndex = 18;
-            this.BtVelocidade.Text = "Velocidade ( XY ):";
+            this.LbVelocidade.AutoSize = true;
+            this.LbVelocidade.Location = new System.Drawing.Point(18, 239);
+            this.LbVelocidade.Name = "LbVelocidade";
+            this.LbVelocidade.Size = new System.Drawing.Size(92, 13);
+            this.LbVelocidade.TabIndex = 18;
+            this.LbVelocidade.Text = "Velocidade ( XY ):";
             // 
             // LbPasso
             // 
